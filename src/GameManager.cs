@@ -602,6 +602,7 @@ public class GameManager : MonoBehaviour
         coinsText.fontSize = 62;
 
         logoBreaked = true;
+        MoveLava.Instance.canMove = true;
 
         GameObject.Find("MainCanvas").GetComponent<Animator>().Play("PowerUpUseAnim");
 

@@ -42,7 +42,7 @@ public class LevelToXML : MonoBehaviour
     private int backgroundIndex = 0;
 
     // Use this for initialization
-    void Start()
+    public void Start()
     {
         // The order of these adds fixes the theme numbers 0 to 3 used by backgroundIndex and
         // GetIndexOfDivider.
@@ -458,7 +458,7 @@ public class LevelToXML : MonoBehaviour
     private void LoadWallsGroupIntoLevel(XmlAttributeCollection attributes)
     {
         //Create new GameObject for this element
-        GameObject unitGroup = Instantiate(wallsGroup);
+        GameObject unitGroup = Instantiate(this.wallsGroup);
         //Add this Gameobject as a child of container (for hierarchy purposes, and selection purposes)
         unitGroup.transform.parent = container.transform;
         //Set Position

@@ -14,6 +14,7 @@ public class MoveEnemies : MonoBehaviour
     private Vector3 axis;
     private Vector3 pos;
     private bool toRight;
+    private float stoppedSpeed;
 
     public enum MovementType
     {
@@ -91,7 +92,13 @@ public class MoveEnemies : MonoBehaviour
 
     private void Stop()
     {
+        stoppedSpeed = speed;
         speed = 0;
+    }
+
+    private void Resume()
+    {
+        speed = stoppedSpeed;
     }
 
     public void SendFront()
