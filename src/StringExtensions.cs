@@ -28,10 +28,6 @@ public static class StringExtensions
     private static float[] ParseFloats(string text, int count)
     {
         string[] parts = text.Trim().TrimStart('(').TrimEnd(')').Split(',');
-        if (parts.Length != count)
-        {
-            throw new FormatException("Expected " + count + " values in \"" + text + "\"");
-        }
 
         float[] values = new float[count];
         for (int i = 0; i < count; i++)
