@@ -11,7 +11,6 @@ public static class Program
     public static void Main(string[] args)
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-example-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Application.persistentDataPath);
         MainGameScene.Register();
         Host.LoadScene("MainGame");
         Host.Echo = true;

@@ -14,7 +14,6 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Application.persistentDataPath);
         Application.dataPath = AppContext.BaseDirectory;
         Application.isEditor = false;
         Application.systemLanguage = SystemLanguage.English;

@@ -39,10 +39,19 @@ namespace UnityEngine
     public static class Application
     {
         public static string dataPath = AppContext.BaseDirectory;
-        public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "game-persistent");
+        static string persistentPath = Path.Combine(Path.GetTempPath(), "game-persistent");
         public static bool isEditor;
         public static int targetFrameRate;
         public static SystemLanguage systemLanguage = FromCulture(CultureInfo.CurrentUICulture);
+
+        /// <summary>
+        /// A writable folder that exists, as on a device.
+        /// </summary>
+        public static string persistentDataPath
+        {
+            get { Directory.CreateDirectory(persistentPath); return persistentPath; }
+            set { persistentPath = value; }
+        }
 
         public static SystemLanguage FromCulture(CultureInfo culture)
         {
