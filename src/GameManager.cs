@@ -781,6 +781,8 @@ public class GameManager : MonoBehaviour
         storeButton.interactable = false;
         achievementsButton.interactable = false;
         leaderboardsButton.interactable = false;
+
+        Time.timeScale = 0;
     }
 
     public void SetCountDown(int number)

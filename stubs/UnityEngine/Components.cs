@@ -130,6 +130,8 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, int> layers = new Dictionary<string, int>();
 
+        static LayerMask() { ResetLayers(); }
+
         internal static void ResetLayers()
         {
             layers.Clear();

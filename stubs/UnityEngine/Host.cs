@@ -33,17 +33,8 @@ namespace UnityEngine
         /// </summary>
         public static void Reset(int seed = 0)
         {
-            foreach (GameObject g in sceneObjects.ToArray())
-                if (g.transform.parent == null)
-                    Destroy(g, true);
-            sceneObjects.Clear();
-            live.Clear();
-            coroutines.Clear();
-            invokes.Clear();
-            later.Clear();
-            doomed.Clear();
+            ClearScene();
             Log.Clear();
-            pendingScene = null;
             ActiveScene = "";
             Frame = 0;
             Time.timeScale = 1f;
@@ -82,9 +73,23 @@ namespace UnityEngine
         /// </summary>
         public static void LoadScene(string name)
         {
-            Reset();
+            ClearScene();
             ActiveScene = name;
             Scenes[name]();
+        }
+
+        static void ClearScene()
+        {
+            foreach (GameObject g in sceneObjects.ToArray())
+                if (g.transform.parent == null)
+                    Destroy(g, true);
+            sceneObjects.Clear();
+            live.Clear();
+            coroutines.Clear();
+            invokes.Clear();
+            later.Clear();
+            doomed.Clear();
+            pendingScene = null;
         }
 
         public static void Print(string line)
