@@ -139,7 +139,7 @@ public class MoveCoin : MonoBehaviour
             {
                 // For 0.75 seconds the coin drifts up at 5 units per second and sideways at up to
                 // 4.
-                transform.position += new Vector3((float) (horizontalMovementDirection * horizontalMovementAmplitude * Time.deltaTime), 5 * Time.deltaTime, 1);
+                transform.position += new Vector3((float) (horizontalMovementDirection * horizontalMovementAmplitude * Time.deltaTime), 5 * Time.deltaTime, 0);
             }
 
             else
