@@ -70,7 +70,9 @@ public static class MainGameScene
         for (int i = 0; i < 3; i++)
             Child("Sign" + i, warnings, new Vector3(-1.6f + 1.6f * i, 0f, 0f)).AddComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
 
-        Collider(Root("InvisibleBottomFloor", new Vector3(0f, 0f, 1f)), 6f, 0.4f).tag = "NormalFloor";
+        GameObject bottom = Collider(Root("InvisibleBottomFloor", new Vector3(0f, 0f, 1f)), 6f, 0.4f);
+        bottom.tag = "NormalFloor";
+        bottom.AddComponent<SpriteRenderer>();
 
         GameObject backdrop = Root("Backdrop");
         StrictFollow follow = backdrop.AddComponent<StrictFollow>();
