@@ -18,15 +18,6 @@ public class ChallengeTests : GameTest
     }
 
     /// <summary>
-    /// Slings straight up and waits until the player has passed the top of the launch.
-    /// </summary>
-    static void Climb()
-    {
-        Sling(new Vector3(0f, -4.5f, 0f));
-        Frames(60);
-    }
-
-    /// <summary>
     /// Touches an enemy, taps until the fight is won, then delivers its release and death events.
     /// </summary>
     static void WinFight()

@@ -8,12 +8,6 @@ public class EffectsTests : GameTest
 {
     static AudioSource Sfx { get { return SoundManager.Instance.GetComponent<AudioSource>(); } }
 
-    static void Climb()
-    {
-        Sling(new Vector3(0f, -4.5f, 0f));
-        Frames(60);
-    }
-
     /// <summary>
     /// A results screen element: set up while hidden, then shown, as the results screen does.
     /// </summary>
@@ -111,12 +105,7 @@ public class EffectsTests : GameTest
         Save(s => s.coins = 10);
         StartRun();
         Assert.Equal("Unpaused", UnityEngine.Audio.AudioMixerSnapshot.current.name);
-        Collider2D feet = Player.GetComponent<Collider2D>();
-        for (int i = 0; i < 2000 && feet.bounds.min.y > MoveLava.Instance.transform.position.y; i++)
-            Frames(1);
-        Host.Trigger(Player, MoveLava.Instance.gameObject);
-        for (int i = 0; i < 500 && !Game.addQuestion.activeSelf; i++)
-            Frames(1);
+        Die();
 
         Assert.Equal("Paused", UnityEngine.Audio.AudioMixerSnapshot.current.name);
         Game.BuyInstantRevive();

@@ -93,6 +93,35 @@ public abstract class GameTest : IDisposable
         Frames(1);
     }
 
+    /// <summary>
+    /// Slings straight up and waits until the player has passed the top of the launch.
+    /// </summary>
+    protected static void Climb()
+    {
+        Sling(new Vector3(0f, -4.5f, 0f));
+        Frames(60);
+    }
+
+    /// <summary>
+    /// Steps until the lava's top reaches the player's feet, then delivers the contact.
+    /// </summary>
+    protected static void TouchLava()
+    {
+        for (int i = 0; i < 2000 && Player.GetComponent<CircleCollider2D>().bounds.min.y > MoveLava.Instance.transform.position.y; i++)
+            Frames(1);
+        Host.Trigger(Player, MoveLava.Instance.gameObject);
+    }
+
+    /// <summary>
+    /// Touches the lava and falls under it, until the revive question or the lose screen opens.
+    /// </summary>
+    protected static void Die()
+    {
+        TouchLava();
+        for (int i = 0; i < 1000 && !Game.addQuestion.activeSelf && !Game.loseCanvas.activeSelf; i++)
+            Frames(1);
+    }
+
     protected static void Tap()
     {
         Host.PointerDown(new Vector3(540f, 960f, 0f));

@@ -10,23 +10,6 @@ public class LavaTests : GameTest
 
     static Rigidbody2D Body { get { return Player.GetComponent<Rigidbody2D>(); } }
 
-    /// <summary>
-    /// Steps until the lava's top reaches the player's feet, then delivers the contact.
-    /// </summary>
-    static void TouchLava()
-    {
-        for (int i = 0; i < 2000 && Player.GetComponent<CircleCollider2D>().bounds.min.y > Lava.position.y; i++)
-            Frames(1);
-        Host.Trigger(Player, Lava.gameObject);
-    }
-
-    static void Die()
-    {
-        TouchLava();
-        for (int i = 0; i < 1000 && !Game.addQuestion.activeSelf && !Game.loseCanvas.activeSelf; i++)
-            Frames(1);
-    }
-
     static void Revived()
     {
         for (int i = 0; i < 1000 && Game.addQuestion.activeSelf; i++)
