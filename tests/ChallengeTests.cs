@@ -49,6 +49,25 @@ public class ChallengeTests : GameTest
     }
 
     [Fact]
+    public void NoticesWaitTheirTurnOnTheBanner()
+    {
+        Save(s => { s.currentType3Challenge = 1; s.currentType3ChallengeProgress = 4; s.maxAltitude = 2; });
+        StartRun();
+        JumpPadController pad = Spawn<JumpPadController>(l => l.jumpPad, new Vector3(0f, 0.5f, 0f));
+        pad.force = 900f;
+
+        Host.Trigger(Player, pad.gameObject);
+        Frames(30);
+
+        Assert.Equal("Use 5 jump pads", Notice);
+        Seconds(3f);
+        Assert.True(Announced);
+        Assert.Equal("New record!", Notice);
+        Seconds(3f);
+        Assert.False(Announced);
+    }
+
+    [Fact]
     public void DescriptionsFollowTheSystemLanguageWithChineseVariantsAndAnEnglishFallback()
     {
         var cases = new[]
