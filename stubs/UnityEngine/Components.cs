@@ -196,7 +196,7 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool isPlaying { get; private set; }
-        public bool isPaused { get; private set; }
+        bool isPaused;
 
         public void Play() { isPlaying = true; isPaused = false; }
         public void Pause() { if (isPlaying) { isPlaying = false; isPaused = true; } }
