@@ -162,6 +162,8 @@ public class EnemyEventManager : MonoBehaviour
     public void Engage()
     {
         GameManager.Instance.combatCanvas.SetActive(true);
+        newLife = 100f;
+        ResetCombatSlider();
 
         GameManager.player.GetComponent<Animator>().ResetTrigger("GetHitted");
         GameManager.player.GetComponent<Animator>().ResetTrigger("Fly");

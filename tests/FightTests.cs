@@ -58,7 +58,7 @@ public class FightTests : GameTest
     }
 
     [Fact]
-    public void TapsPushTheBarUpAndItsDrainLosesTheFightWithABlinkOfInvulnerability()
+    public void TapsPushTheBarUpAndItsDrainLosesTheFightWithABlinkOfInvulnerabilityAndTheNextFightStartsLevel()
     {
         StartRun();
         EnemyEventManager enemy = Touch(1, 5);
@@ -81,6 +81,13 @@ public class FightTests : GameTest
         Seconds(0.6f);
         Assert.Equal(1f, Player.GetComponent<SpriteRenderer>().color.a);
         Assert.False(Physics2D.GetIgnoreLayerCollision(Player.layer, enemy.gameObject.layer));
+
+        Host.Trigger(Player, enemy.gameObject);
+        Assert.Equal(100f, enemy.newLife);
+        Assert.Equal(0f, SliderX);
+        Frames(1);
+        Assert.True(enemy.OnFight);
+        Assert.True(Game.combatCanvas.activeSelf);
     }
 
     [Fact]
