@@ -18,11 +18,10 @@ public static class Program
         GameManager gm = GameManager.Instance;
         Say("Run started: skin " + PlayerData.Instance.currentSkin + ", coins " + gm.coinsText.text + ", tutorial shown " + gm.tutorial.activeSelf);
 
-        PlayerData.Instance.showTuto = false;
-        gm.tutorial.SetActive(false);
-        Say("Tutorial ended");
         GameManager.player.SendMessage("EnablePlayerMovement");
-        Say("Intro event: player movement " + (GameManager.playerMovement.enabled ? "on" : "off"));
+        Say("Intro event during the tutorial: player movement " + (GameManager.playerMovement.enabled ? "on" : "off"));
+        gm.CloseTutorial();
+        Say("Tutorial closed by its button: tutorial shown " + gm.tutorial.activeSelf + ", player movement " + (GameManager.playerMovement.enabled ? "on" : "off"));
         gm.InitButtons();
         Say("Logo broken: pause button " + gm.pauseButton.IsActive() + ", store button " + gm.storeButton.IsActive() + ", lava rising " + MoveLava.Instance.canMove);
         MainGameScene.StepOnFloors(5);

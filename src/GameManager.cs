@@ -730,6 +730,14 @@ public class GameManager : MonoBehaviour
         passiveButton1.interactable = false;
     }
 
+    // Called by the tutorial's button: ends the tutorial and lets the player move
+    public void CloseTutorial()
+    {
+        PlayerData.Instance.showTuto = false;
+        tutorial.SetActive(false);
+        player.GetComponent<PlayerCollisions>().EnablePlayerMovement();
+    }
+
     public void ShowLoseScreen()
     {
         loseCanvas.SetActive(true);

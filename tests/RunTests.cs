@@ -4,7 +4,7 @@ using Xunit;
 public class RunTests : GameTest
 {
     [Fact]
-    public void FirstPlaySpawnsSavedSkinShowsTutorialAndIntroThenLogoStartRun()
+    public void FirstPlaySpawnsSavedSkinShowsTutorialUntilItsButtonThenLogoStartsRunAndNextStartSkipsIt()
     {
         Load();
         Assert.Equal("Samurai0(Clone)", Player.name);
@@ -15,12 +15,18 @@ public class RunTests : GameTest
         Player.SendMessage("EnablePlayerMovement");
         Assert.False(GameManager.playerMovement.enabled);
 
-        PlayerData.Instance.showTuto = false;
-        Player.SendMessage("EnablePlayerMovement");
-        Game.InitButtons();
+        Game.CloseTutorial();
+        Assert.False(Game.tutorial.activeSelf);
         Assert.True(GameManager.playerMovement.enabled);
+        Game.InitButtons();
         Assert.True(Game.pauseButton.IsActive());
         Assert.False(Game.storeButton.IsActive());
         Assert.True(MoveLava.Instance.canMove);
+
+        PlayerData.Instance.SaveGame();
+        Load();
+        Assert.False(Game.tutorial.activeSelf);
+        Player.SendMessage("EnablePlayerMovement");
+        Assert.True(GameManager.playerMovement.enabled);
     }
 }
