@@ -273,7 +273,9 @@ public static class MainGameScene
     {
         GameObject walls = Prefab("ClosingWalls", "ClosingWalls");
         walls.AddComponent<AudioSource>();
-        walls.AddComponent<ClosingWallsController>().closeSound = Clip("close");
+        ClosingWallsController controller = walls.AddComponent<ClosingWallsController>();
+        controller.closeSound = Clip("close");
+        controller.startX = 5.65f;
         Collider(Prefab("Right", "ClosingWallsArm", walls), 4.5f, 0.5f, true);
         Collider(Prefab("Left", "ClosingWallsArm", walls), 4.5f, 0.5f, true);
         return walls;
@@ -361,6 +363,14 @@ public static class MainGameScene
         foreach (string c in new[] { "loseCanvas", "pauseCanvas", "combatCanvas", "storeObject2", "loadingAnim", "BombImage" })
             hud[c] = UI<Image>(c, canvas, false).transform;
         hud["combatSlider"] = UI<Image>("combatSlider", ((Transform)hud["combatCanvas"]).gameObject).transform;
+        ResultsMeterInOutEffect meter = UI<ResultsMeterInOutEffect>("meter", G("loseCanvas"));
+        meter.inTime = 1f;
+        meter.outTime = 0.5f;
+        meter.desiredHeight = 100f;
+        ResultsScreenShake score = UI<ResultsScreenShake>("score", G("loseCanvas"));
+        score.phaseDuration = 0.1f;
+        score.shakeAmplitude = 8f;
+        score.transform.localPosition = new Vector3(0f, 250f, 0f);
         banner = UI<Image>("challengesBanner", canvas, false).gameObject;
         UI<Text>("challengeText", banner);
 

@@ -47,6 +47,33 @@ public static class Program
         gm.VideoNotShowed();
         MainGameScene.StepOnFloors(1);
         Say("Lose screen " + gm.loseCanvas.activeSelf + "; save written: " + File.ReadAllText(Path.Combine(Application.persistentDataPath, "save.json")));
+        ResultsEffects(gm.loseCanvas);
+    }
+
+    /// <summary>
+    /// Lets the lose screen's meter settle, then delivers the screen's animation events.
+    /// </summary>
+    static void ResultsEffects(GameObject loseScreen)
+    {
+        RectTransform meter = loseScreen.transform.GetChild(0).GetComponent<RectTransform>();
+        RectTransform score = loseScreen.transform.GetChild(1).GetComponent<RectTransform>();
+        Run(1.1f);
+        Say("Results meter settled at height " + meter.sizeDelta.y);
+        score.gameObject.SendMessage("ShakeUI");
+        float min = 0f, max = 0f;
+        for (int i = 0; i < 30; i++)
+        {
+            MainGameScene.StepOnFloors(1);
+            min = Math.Min(min, score.localPosition.x);
+            max = Math.Max(max, score.localPosition.x);
+        }
+        Say("ShakeUI: the score swung between x " + min + " and " + max);
+        score.gameObject.SendMessage("DisableShake");
+        Run(0.2f);
+        Say("DisableShake: the score rests at " + score.localPosition);
+        meter.gameObject.SendMessage("ActivateOutroAnimation");
+        Run(0.6f);
+        Say("ActivateOutroAnimation: the meter shrank to height " + meter.sizeDelta.y);
     }
 
     static void Run(float seconds)

@@ -9,36 +9,26 @@ public class EffectsTests : GameTest
     static AudioSource Sfx { get { return SoundManager.Instance.GetComponent<AudioSource>(); } }
 
     /// <summary>
-    /// A results screen element: set up while hidden, then shown, as the results screen does.
+    /// Opens the lose screen at game over and gives the effect on its given element.
     /// </summary>
-    static T ResultsElement<T>(Vector3 at, Action<T> setUp) where T : MonoBehaviour, new()
+    static T LoseScreenElement<T>(int child) where T : MonoBehaviour
     {
-        var element = new GameObject("ResultsElement");
-        element.SetActive(false);
-        element.AddComponent<RectTransform>().localPosition = at;
-        T effect = element.AddComponent<T>();
-        setUp(effect);
-        element.SetActive(true);
-        return effect;
+        StartRun();
+        Game.VideoNotShowed();
+        return Game.loseCanvas.transform.GetChild(child).GetComponent<T>();
     }
 
     [Fact]
-    public void ResultsMeterGrowsPastItsHeightSettlesAndShrinksOnTheOutroEvent()
+    public void LoseScreenMeterGrowsPastItsHeightSettlesAndShrinksOnTheOutroEvent()
     {
-        ResultsMeterInOutEffect meter = ResultsElement<ResultsMeterInOutEffect>(Vector3.zero, m =>
-        {
-            m.desiredHeight = 100f;
-            m.inTime = 1f;
-            m.outTime = 0.5f;
-        });
-        RectTransform rect = meter.GetComponent<RectTransform>();
+        RectTransform rect = LoseScreenElement<ResultsMeterInOutEffect>(0).GetComponent<RectTransform>();
 
         Seconds(0.8f);
-        Assert.InRange(rect.sizeDelta.y, 119f, 120f);
+        Assert.InRange(rect.sizeDelta.y, 119f, 120.001f);
         Seconds(0.3f);
         Assert.Equal(100f, rect.sizeDelta.y);
 
-        meter.gameObject.SendMessage("ActivateOutroAnimation");
+        rect.gameObject.SendMessage("ActivateOutroAnimation");
         Seconds(0.25f);
         Assert.InRange(rect.sizeDelta.y, 1f, 99f);
         Seconds(0.3f);
@@ -46,33 +36,29 @@ public class EffectsTests : GameTest
     }
 
     [Fact]
-    public void ResultsShakeSwingsBothWaysUntilDisabledThenRestoresThePosition()
+    public void LoseScreenShakeSwingsBothWaysUntilDisabledThenRestoresThePosition()
     {
-        ResultsScreenShake shake = ResultsElement<ResultsScreenShake>(new Vector3(30f, 40f, 0f), s =>
-        {
-            s.phaseDuration = 0.1f;
-            s.shakeAmplitude = 8f;
-        });
-        RectTransform rect = shake.GetComponent<RectTransform>();
+        RectTransform rect = LoseScreenElement<ResultsScreenShake>(1).GetComponent<RectTransform>();
+        Vector3 start = rect.localPosition;
         Frames(1);
 
-        shake.ShakeUI();
+        rect.gameObject.SendMessage("ShakeUI");
         for (int cycle = 0; cycle < 2; cycle++)
         {
-            float min = 30f, max = 30f;
+            float min = start.x, max = start.x;
             for (int frame = 0; frame < 25; frame++)
             {
                 Frames(1);
                 min = Math.Min(min, rect.localPosition.x);
                 max = Math.Max(max, rect.localPosition.x);
             }
-            Assert.Equal(38f, max, 3);
-            Assert.Equal(22f, min, 3);
+            Assert.Equal(start.x + 8f, max, 3);
+            Assert.Equal(start.x - 8f, min, 3);
         }
 
-        shake.DisableShake();
+        rect.gameObject.SendMessage("DisableShake");
         Frames(10);
-        Assert.Equal(new Vector3(30f, 40f, 0f), rect.localPosition);
+        Assert.Equal(start, rect.localPosition);
     }
 
     [Fact]

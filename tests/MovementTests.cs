@@ -268,7 +268,7 @@ public class MovementTests : GameTest
     }
 
     [Fact]
-    public void AWallsGroupReleasesItsWallsInTurnAndAgainOnceAllAreBack()
+    public void AWallsGroupWaitsOpenThenReleasesItsWallsInTurnAndAgainOnceAllAreBack()
     {
         Landed();
         var prefab = Prefab<ClosingWallsGroup>(l => l.wallsGroup);
@@ -281,13 +281,15 @@ public class MovementTests : GameTest
         Assert.Equal(low.transform.position.y + 2f, high.transform.position.y);
         Seconds(0.4f);
         Assert.True(low.IsOnWait() && high.IsOnWait());
+        Assert.Equal(5.65f, X(low.transform.GetChild(0)));
         Seconds(0.2f);
-        Assert.False(low.IsOnWait());
+        Assert.Equal(ClosingWallsController.WallState.Closing, low.GetWallState());
+        Assert.InRange(X(low.transform.GetChild(0)), 2.39f, 5.6f);
         Assert.True(high.IsOnWait());
-        Seconds(0.5f);
+        Seconds(0.65f);
         Assert.True(low.IsOnWait());
         Assert.False(high.IsOnWait());
-        Seconds(0.4f);
+        Seconds(0.5f);
         Assert.True(low.IsOnWait() && high.IsOnWait());
         Assert.Equal(5.7f, X(high.transform.GetChild(0)));
         Seconds(0.7f);
