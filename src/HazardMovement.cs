@@ -32,13 +32,12 @@ public class HazardMovement : MonoBehaviour {
 		if(rotate) 
 			transform.Rotate(0f,0f,650*Time.deltaTime);
 
-		transform.Translate (speedX * Time.deltaTime, speedY * Time.deltaTime, 0);
+		transform.Translate (speedX * Time.deltaTime, speedY * Time.deltaTime, 0, Space.World);
 
 		if(transform.position.x > positiveX || transform.position.x < negativeX)
 		{
-			// Both branches subtract 0.01, so a hit on the negative limit leaves the object just
-			// outside it; the flipped speed carries it back in next frame.
-			transform.position = new Vector3(transform.position.x > positiveX ? positiveX - 0.01f : negativeX-0.01f, transform.position.y , transform.position.z);
+			// Each branch steps 0.01 back inside the limit it crossed.
+			transform.position = new Vector3(transform.position.x > positiveX ? positiveX - 0.01f : negativeX+0.01f, transform.position.y , transform.position.z);
 			speedX *= -1f;
 		}
 
@@ -46,7 +45,7 @@ public class HazardMovement : MonoBehaviour {
 		// negative.
 		if(transform.position.y > startingY+positiveY || transform.position.y < startingY+negativeY)
 		{
-			transform.position = new Vector3(transform.position.x, transform.position.y > startingY + positiveY ? startingY + positiveY - 0.01f : startingY + negativeY-0.01f, transform.position.z);
+			transform.position = new Vector3(transform.position.x, transform.position.y > startingY + positiveY ? startingY + positiveY - 0.01f : startingY + negativeY+0.01f, transform.position.z);
 			speedY *= -1f;
 		}
 	

@@ -282,6 +282,15 @@ public class LevelTests : GameTest
         Assert.InRange(path.Max(p => p.x), 0.4f, 0.5f);
         Assert.InRange(path.Min(p => p.y), -0.52f, -0.4f);
         Assert.InRange(path.Max(p => p.y), 0.4f, 0.5f);
+
+        // A slow, spinning hazard still runs along the world axes and turns back at the low limits.
+        hazard.rotate = true;
+        hazard.speedX = hazard.speedY = -0.3f;
+        hazard.transform.position = start;
+        Seconds(2.5f);
+        Vector3 offset = hazard.transform.position - start;
+        Assert.InRange(offset.x, -0.3f, -0.2f);
+        Assert.InRange(offset.y, -0.3f, -0.2f);
     }
 
     [Fact]

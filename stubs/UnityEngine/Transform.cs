@@ -99,8 +99,13 @@ namespace UnityEngine
 
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
-        public void Translate(float x, float y, float z) { position += rotation * new Vector3(x, y, z); }
+        public void Translate(float x, float y, float z, Space relativeTo)
+        {
+            position += (relativeTo == Space.World ? Quaternion.identity : rotation) * new Vector3(x, y, z);
+        }
     }
+
+    public enum Space { World, Self }
 
     public class RectTransform : Transform
     {
