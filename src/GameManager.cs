@@ -283,6 +283,7 @@ public class GameManager : MonoBehaviour
             else if (!admobAd.IsLoaded())
             {
                 Debug.Log("AdMob Fail");
+                checkAdMobAd = false;
                 singleGameAdsViewed++;
                 InstantRevive();
             }

@@ -140,6 +140,23 @@ public class LavaTests : GameTest
     }
 
     [Fact]
+    public void VideoNotReadyWithTheInterstitialStillLoadingRevivesOnce()
+    {
+        StartRun();
+        Die();
+        Advertisement.simulateNotReady = true;
+        GoogleMobileAds.Api.InterstitialAd.simulateLoadPending = true;
+        Game.ShowVideo();
+        Revived();
+        Seconds(3);
+
+        Die();
+        Assert.True(Game.addQuestion.activeSelf);
+        Assert.False(Game.videoReviveButton.interactable);
+        Assert.True(Game.moneyReviveButton.interactable);
+    }
+
+    [Fact]
     public void DecliningReviveShowsLoseScreenSavesTotalsAndPostsScores()
     {
         StartRun();

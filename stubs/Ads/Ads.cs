@@ -3,7 +3,8 @@
 // here, so they answer plainly: the rewarded video is ready once initialised and reports Finished to
 // its callback on a later frame, as a real video ends after it was shown; ad loads report loaded on a
 // later frame, and a shown interstitial reports closed on a later frame. A test may set the
-// simulated failures to reach the game's own fallbacks.
+// simulated failures, or an interstitial load that has not answered yet, to reach the game's own
+// fallbacks.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -87,7 +88,7 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
-        public static bool simulateLoadFailure;
+        public static bool simulateLoadFailure, simulateLoadPending;
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdClosed;
@@ -97,6 +98,8 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
+            if (simulateLoadPending)
+                return;
             UnityEngine.Host.Later(() =>
             {
                 if (simulateLoadFailure)

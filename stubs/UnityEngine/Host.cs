@@ -52,7 +52,7 @@ namespace UnityEngine
             UnityEngine.Analytics.Analytics.events.Clear();
             UnityEngine.Audio.AudioMixerSnapshot.current = null;
             UnityEngine.Advertisements.Advertisement.ResetState();
-            GoogleMobileAds.Api.InterstitialAd.simulateLoadFailure = false;
+            GoogleMobileAds.Api.InterstitialAd.simulateLoadFailure = GoogleMobileAds.Api.InterstitialAd.simulateLoadPending = false;
         }
 
         public static void DefineLayer(string name, int layer) { LayerMask.layers[name] = layer; }
