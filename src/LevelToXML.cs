@@ -79,10 +79,9 @@ public class LevelToXML : MonoBehaviour
             NewLineOnAttributes = true
         };
 
-        // The file goes under Assets/Resources/<difficulty>/ so that LoadXML can find it again
-        // with Resources.Load("<difficulty>/<blockName>"). The name is used as given, with no
-        // extension added here.
-        string filePath = Application.dataPath + "/Resources/" + blockDifficulty.ToString() + "/" + blockName;
+        // The file goes under Assets/Resources/<difficulty>/ as <blockName>.xml so that LoadXML can
+        // find it again with Resources.Load("<difficulty>/<blockName>").
+        string filePath = Application.dataPath + "/Resources/" + blockDifficulty.ToString() + "/" + blockName + ".xml";
         XmlWriter writer = XmlWriter.Create(filePath, settings);
         // BlockHeight must stay the first attribute of the root, because LoadXML reads the height
         // as Attributes[0] rather than by name.

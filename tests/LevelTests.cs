@@ -154,12 +154,12 @@ public class LevelTests : GameTest
         Level.LoadXML("Block-2", BlockDiff.Hard);
         Assert.Equal("Block-2", Blocks().Single().name);
 
-        Level.SaveToXML("Block-3.xml", "2", BlockDiff.Hard);
+        Level.SaveToXML("Block-3", "2", BlockDiff.Hard);
         Assert.Equal(0, Pieces() + Blocks().Length);
         Assert.Subset(Lines(hard, "Block-3.xml"), Lines(hard, "Block-2.xml"));
 
         Assert.Equal("2", Level.LoadXML("Block-3", BlockDiff.Hard).Item1);
-        Level.SaveToXML("Block-4.xml", "2", BlockDiff.Hard);
+        Level.SaveToXML("Block-4", "2", BlockDiff.Hard);
         Assert.Equal(File.ReadAllText(Path.Combine(hard, "Block-3.xml")), File.ReadAllText(Path.Combine(hard, "Block-4.xml")));
     }
 
