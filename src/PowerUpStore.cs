@@ -349,17 +349,9 @@ public class PowerUpStore : MonoBehaviour {
     /// </summary>
     void CheckPrices() 
     {
-        if(PlayerData.Instance.coins < 850) {
-            buttons[0].interactable = false;
-        }
-        if(PlayerData.Instance.coins < 350) {
-            buttons[1].interactable = false;
-        }
-        if(PlayerData.Instance.coins < 500) {
-            buttons[2].interactable = false;
-        }
-        if(PlayerData.Instance.coins < 1250) {
-            buttons[3].interactable = false;
-        }
+        buttons[0].interactable = PlayerData.Instance.coins >= 850;
+        buttons[1].interactable = PlayerData.Instance.coins >= 350;
+        buttons[2].interactable = PlayerData.Instance.coins >= 500;
+        buttons[3].interactable = PlayerData.Instance.coins >= 1250;
     }
 }

@@ -87,6 +87,11 @@ public class StoreAndPauseTests : GameTest
         Assert.Equal(0, PlayerData.Instance.coins);
         Assert.Equal(3, PlayerData.Instance.activeQuantity[ActiveType.Boost]);
         Assert.False(store.buttons[1].interactable);
+
+        store.SaveChanges();
+        PlayerData.Instance.coins = 1250;
+        Game.LoadStore(0);
+        Assert.True(store.buttons.All(b => b.interactable));
     }
 
     [Fact]
