@@ -116,7 +116,7 @@ public class LevelGenerator : MonoBehaviour {
 
             if (forceLevel)
             {
-                debugString = "Block-" + levelForced  + " - "+ level.ToString();
+                debugString = "Block-" + levelForced  + " - "+ forcedDiff.ToString();
                 currentBlock = levelGen.LoadXML("Block-" + levelForced, forcedDiff, true, currentHeight, start);
             }
             else

@@ -108,7 +108,6 @@ public class PowerUpStore : MonoBehaviour {
 
             fadeOutAnim = true;
             descriptions[descIndex].SetActive(false); 
-            popUp.gameObject.SetActive(false);
         }
     }
 
@@ -127,7 +126,7 @@ public class PowerUpStore : MonoBehaviour {
 
         if (t >= 1f)
         {
-            popUpMask.sizeDelta = new Vector2(popUpMask.sizeDelta.x, 550f);
+            popUpMask.sizeDelta = new Vector2(popUpMask.sizeDelta.x, 348f);
             upScroll.localPosition = new Vector2(0, 350f);
             downScroll.localPosition = new Vector2(0, -350f);
 
@@ -217,6 +216,7 @@ public class PowerUpStore : MonoBehaviour {
         {
             popUp.alpha = 0;
             fadeOutAnim = false;
+            popUp.gameObject.SetActive(false);
         }
     }
 

@@ -95,6 +95,7 @@ public class ResultsScreenShake : MonoBehaviour
     public void ShakeUI()
     {
         startTime = Time.time;
+        stage = 0;
         // DisableShake restores this captured position.
         startingPos = rt.localPosition;
         shakeActivated = true;

@@ -39,8 +39,9 @@ public class StoreAndPauseTests : GameTest
         store.ClickedOutside();
         Seconds(0.55f);
         Assert.Equal(25f, store.upScroll.localPosition.y);
-        Assert.False(store.popUp.gameObject.activeSelf);
         Assert.True(store.powerButtons.All(b => b.interactable));
+        Seconds(0.25f);
+        Assert.False(store.popUp.gameObject.activeSelf);
     }
 
     [Fact]
