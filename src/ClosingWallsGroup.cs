@@ -71,16 +71,16 @@ public class ClosingWallsGroup : MonoBehaviour
     /// </summary>
     private System.Collections.IEnumerator WaitForClose()
     {
-        int boolCount = 0;
+        int waitingWalls = 0;
 
-        while (boolCount != walls.Count)
+        while (waitingWalls != walls.Count)
         {
-            boolCount = 0;
+            waitingWalls = 0;
 
             for (int i = 0; i < walls.Count; i++)
             {
                 if (walls[i].IsOnWait())
-                    boolCount++;
+                    waitingWalls++;
             }
             yield return null;
         }

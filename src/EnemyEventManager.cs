@@ -15,7 +15,7 @@ public class EnemyEventManager : MonoBehaviour
 
     public float newLife = 100f;
     public int attackSpeed = 2;
-    private EnemyState enemeyState;
+    private EnemyState enemyState;
     private bool onFight = false;
     public bool OnFight
     {
@@ -149,7 +149,7 @@ public class EnemyEventManager : MonoBehaviour
         if (!onFight)
             return;
 
-        if (enemeyState == EnemyState.OnTap)
+        if (enemyState == EnemyState.OnTap)
         {
             if (PlayerData.Instance.currentSkin == 1 && (enemyType & EnemyType.KungFuBrocoli) != 0)
                 newLife += 50;
@@ -168,7 +168,7 @@ public class EnemyEventManager : MonoBehaviour
         GameManager.player.GetComponent<Animator>().ResetTrigger("GetHitted");
         GameManager.player.GetComponent<Animator>().ResetTrigger("Fly");
         im.SetEnemy(this.gameObject);
-        enemeyState = EnemyState.OnTap;
+        enemyState = EnemyState.OnTap;
         onFight = true;
     }
 
@@ -301,7 +301,7 @@ public class EnemyEventManager : MonoBehaviour
         ChallengesCounter.Instance.LoseTugOfWar();
         im.SetEnemy(null);
         onFight = false;
-        enemeyState = EnemyState.Idle;
+        enemyState = EnemyState.Idle;
         SmoothCamera.combatTarget = null;
         GameManager.playerMovement.SetOffFight(true);
         if (!this.name.Contains("Bubble"))
@@ -351,7 +351,7 @@ public class EnemyEventManager : MonoBehaviour
 
     public EnemyState GetEnemyState()
     {
-        return enemeyState;
+        return enemyState;
     }
 
     /// <summary>

@@ -95,8 +95,8 @@ public class LevelToXML : MonoBehaviour
         writer.WriteStartElement("BoulderTriggers");
         // FindGameObjectsWithTag returns only active objects, so inactive ones are neither written
         // nor destroyed. An empty result still writes an empty wrapper element.
-        GameObject[] boulderTriggers = GameObject.FindGameObjectsWithTag("BoulderTrigger");
-        foreach (GameObject t in boulderTriggers)
+        GameObject[] taggedObjects = GameObject.FindGameObjectsWithTag("BoulderTrigger");
+        foreach (GameObject t in taggedObjects)
         {
             SaveBoulderTriggerToXML(writer, t);
             // Each object is removed right after it is written, so saving also clears the edited
@@ -105,8 +105,8 @@ public class LevelToXML : MonoBehaviour
         }
         writer.WriteEndElement();
         writer.WriteStartElement("ClosingWalls");
-        boulderTriggers = GameObject.FindGameObjectsWithTag("ClosingWalls");
-        foreach (GameObject t in boulderTriggers)
+        taggedObjects = GameObject.FindGameObjectsWithTag("ClosingWalls");
+        foreach (GameObject t in taggedObjects)
         {
             SaveClosingWallsToXML(writer, t);
             DestroyImmediate(t);
@@ -114,8 +114,8 @@ public class LevelToXML : MonoBehaviour
         writer.WriteEndElement();
 
         writer.WriteStartElement("PickupCoins");
-        boulderTriggers = GameObject.FindGameObjectsWithTag("CoinPickUp");
-        foreach (GameObject t in boulderTriggers)
+        taggedObjects = GameObject.FindGameObjectsWithTag("CoinPickUp");
+        foreach (GameObject t in taggedObjects)
         {
             SaveCoinsToXML(writer, t);
             DestroyImmediate(t);
@@ -123,8 +123,8 @@ public class LevelToXML : MonoBehaviour
         writer.WriteEndElement();
 
         writer.WriteStartElement("NormalFloors");
-        boulderTriggers = GameObject.FindGameObjectsWithTag("NormalFloor");
-        foreach (GameObject t in boulderTriggers)
+        taggedObjects = GameObject.FindGameObjectsWithTag("NormalFloor");
+        foreach (GameObject t in taggedObjects)
         {
             SaveNormalFloorToXML(writer, t);
             DestroyImmediate(t);
@@ -132,8 +132,8 @@ public class LevelToXML : MonoBehaviour
         writer.WriteEndElement();
 
         writer.WriteStartElement("Hazards");
-        boulderTriggers = GameObject.FindGameObjectsWithTag("Hazard");
-        foreach (GameObject t in boulderTriggers)
+        taggedObjects = GameObject.FindGameObjectsWithTag("Hazard");
+        foreach (GameObject t in taggedObjects)
         {
             SaveHazardsToXML(writer, t);
             DestroyImmediate(t);
@@ -141,8 +141,8 @@ public class LevelToXML : MonoBehaviour
         writer.WriteEndElement();
 
         writer.WriteStartElement("JumpPads");
-        boulderTriggers = GameObject.FindGameObjectsWithTag("JumpPad");
-        foreach (GameObject t in boulderTriggers)
+        taggedObjects = GameObject.FindGameObjectsWithTag("JumpPad");
+        foreach (GameObject t in taggedObjects)
         {
             SaveJumpPadsToXML(writer, t);
             DestroyImmediate(t);
@@ -150,8 +150,8 @@ public class LevelToXML : MonoBehaviour
         writer.WriteEndElement();
 
         writer.WriteStartElement("WallsGroups");
-        boulderTriggers = GameObject.FindGameObjectsWithTag("WallsGroup");
-        foreach (GameObject t in boulderTriggers)
+        taggedObjects = GameObject.FindGameObjectsWithTag("WallsGroup");
+        foreach (GameObject t in taggedObjects)
         {
             SaveWallsGroupsToXML(writer, t);
             DestroyImmediate(t);
@@ -160,8 +160,8 @@ public class LevelToXML : MonoBehaviour
         writer.WriteEndElement();
         //Save Enemies variables
         writer.WriteStartElement("Enemies");
-        boulderTriggers = GameObject.FindGameObjectsWithTag("Enemy");
-        foreach (GameObject t in boulderTriggers)
+        taggedObjects = GameObject.FindGameObjectsWithTag("Enemy");
+        foreach (GameObject t in taggedObjects)
         {
             SaveEnemiesToXML(writer, t);
             DestroyImmediate(t);
@@ -292,9 +292,9 @@ public class LevelToXML : MonoBehaviour
             {
                 // The divider is centred 6.5 below the top of the last tile. With the example
                 // above, that is 43.7 - 6.5 = 37.2.
-                var x =  Instantiate(dividerObj[index],new Vector3(0, floorLevel - 6.5f, 0), Quaternion.identity);
-                x.transform.parent = container.transform;
-                if (mustFlip) x.transform.rotation = new Quaternion(x.transform.rotation.x, x.transform.rotation.y, 180, x.transform.rotation.w);
+                var divider =  Instantiate(dividerObj[index],new Vector3(0, floorLevel - 6.5f, 0), Quaternion.identity);
+                divider.transform.parent = container.transform;
+                if (mustFlip) divider.transform.rotation = new Quaternion(divider.transform.rotation.x, divider.transform.rotation.y, 180, divider.transform.rotation.w);
             }
         }
         // Children were placed at their saved positions before this line, so moving the container

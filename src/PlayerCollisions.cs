@@ -25,7 +25,7 @@ public class PlayerCollisions : MonoBehaviour
     public GameObject tapTut;
 
     public bool enemyAlive = true;
-    bool firstTapEnenmy;
+    bool firstTapEnemy;
 
     [HideInInspector]
     public bool extraLifeUsed;
@@ -145,11 +145,11 @@ public class PlayerCollisions : MonoBehaviour
 
                     // The tap hint is parented to the first engaged enemy so it moves and is
                     // removed with it, and is shown only once per instance.
-                    if (!firstTapEnenmy)
+                    if (!firstTapEnemy)
                     {
-                        GameObject teleportPos = Instantiate(tapTut, collision.gameObject.transform.position, Quaternion.identity);
-                        teleportPos.transform.parent = collision.gameObject.transform;
-                        firstTapEnenmy = true;
+                        GameObject tapHint = Instantiate(tapTut, collision.gameObject.transform.position, Quaternion.identity);
+                        tapHint.transform.parent = collision.gameObject.transform;
+                        firstTapEnemy = true;
                     }
                     SmoothCamera.combatTarget = collision.gameObject;
                 }
