@@ -901,24 +901,21 @@ public class ChallengesCounter : MonoBehaviour
 					_reader.Read ();
 
 					if (_checkType1) {
-						Type1ChallengesEnum _1 = StringExtensions.AttributeTextToEnum<Type1ChallengesEnum> (_challenge);
 						Type1Challenge _type1c = new Type1Challenge ();
-						_type1c.challenge = _1;
+						_type1c.challenge = StringExtensions.AttributeTextToEnum<Type1ChallengesEnum> (_challenge);
 						_type1c.quantity = int.Parse (_reader.Value.ToString ());
 						type1Challenges.Add (_type1c);
 					}
 					if (_checkType2) {
-						Type2ChallengesEnum _2 = StringExtensions.AttributeTextToEnum<Type2ChallengesEnum> (_challenge);
 						Type2Challenge _type2c = new Type2Challenge ();
-						_type2c.challenge = _2;
+						_type2c.challenge = StringExtensions.AttributeTextToEnum<Type2ChallengesEnum> (_challenge);
 						_type2c.quantity = int.Parse (_reader.Value.ToString ());
 						type2Challenges.Add (_type2c);
 
 					}
 					if (_checkType3) {
-						Type3ChallengesEnum _3 = StringExtensions.AttributeTextToEnum<Type3ChallengesEnum> (_challenge);
 						Type3Challenge _type3c = new Type3Challenge ();
-						_type3c.challenge = _3;
+						_type3c.challenge = StringExtensions.AttributeTextToEnum<Type3ChallengesEnum> (_challenge);
 						_type3c.quantity = int.Parse (_reader.Value.ToString ());
 						type3Challenges.Add (_type3c);
 					}

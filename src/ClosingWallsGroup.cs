@@ -27,7 +27,7 @@ public class ClosingWallsGroup : MonoBehaviour
         // numberOfWalls is a float, so a fraction rounds up: 2.5 spawns 3 walls.
         for (int i = 0; i < numberOfWalls; i++)
         {
-            GameObject go = GameObject.Instantiate(wallPrefab, transform.position, transform.rotation) as GameObject;
+            GameObject go = GameObject.Instantiate(wallPrefab, transform.position, transform.rotation);
             go.transform.position += Vector3.up * 2f * i;
             ClosingWallsController c = go.GetComponent<ClosingWallsController>();
             walls.Add(c);

@@ -250,7 +250,7 @@ public class LevelToXML : MonoBehaviour
         }
 
         //open header to check block height
-        string height = ((XmlElement) documentV.DocumentElement).Attributes[0].Value;
+        string height = documentV.DocumentElement.Attributes[0].Value;
         
         // Background tiles start at y 5 and rise by 12.9 each. For a height of 3 they sit at 5,
         // 17.9 and 30.8, and floorLevel ends at 43.7.

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class MagicPadDestroy : MonoBehaviour
 {
-    public MagicPadDestroy()
-    {
-    }
-
     /// <summary>
     /// Removes the whole GameObject, not only this component. The Object. prefix selects Unity's
     /// static Destroy.

@@ -75,8 +75,6 @@ public class PlayerCollisions : MonoBehaviour
                 if (!collision.gameObject.name.Contains("Bubble"))
                 {
                     eveMan.LaunchCoinsOnDeath();
-                    int anim = UnityEngine.Random.Range(0, 4);
-                  
                     ChallengesCounter.Instance.Addkill(eveMan.enemyType);
 
                     eveMan.KillEnemy();

@@ -197,7 +197,7 @@ public class PlayerMovement : MonoBehaviour
 
             // Presses more than 3.5 units from the player are ignored; a zero startPosition means
             // no drag, which also blocks release handling.
-            if (Vector2.Distance((Vector2)transform.position, startPosition) > 3.5f)
+            if (Vector2.Distance(transform.position, startPosition) > 3.5f)
             {
                 startPosition = Vector2.zero;
                 return;
@@ -378,8 +378,7 @@ public class PlayerMovement : MonoBehaviour
         // opaque.
         for (int i = 0; i < 10; i++)
         {
-            int pair = i & 1;
-            if( pair == 0)
+            if ((i & 1) == 0)
             {
                 GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.5f);
             }
@@ -426,7 +425,6 @@ public class PlayerMovement : MonoBehaviour
     {
         SuddenStop();
         crosshair.SetActive(false);
-        line.gameObject.SetActive(false);
         line.gameObject.SetActive(false);
         isAlive = false;
     }
@@ -507,7 +505,7 @@ public class PlayerMovement : MonoBehaviour
 
     public void SetRollingVolume()
     {
-        audioSource.volume = (int)(1 * PlayerPrefs.GetInt("sfxVolume"));
+        audioSource.volume = PlayerPrefs.GetInt("sfxVolume");
     }
 
 
