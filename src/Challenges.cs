@@ -24,8 +24,7 @@ public enum Type1ChallengesEnum
     Kill_Pie = Kill_Challenge | Kill_Especific | 32768,
     Combo_OnePlay = Combo_Challenge | OnePlay,
     Collect_OnePlay = Collect_Challenges | OnePlay,
-    // The altitude bits 1 | 2 | 256 | 512 | 1024, without OnePlay: the mask in
-    // ChallengesCounter.Update.
+    // The altitude bits 1 | 2 | 256 | 512 | 1024, without OnePlay.
     Meters_Challenge = 1795
 }
 

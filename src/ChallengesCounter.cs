@@ -173,9 +173,8 @@ public class ChallengesCounter : MonoBehaviour
 			int _alt = Mathf.FloorToInt (GameManager.Instance.altitudeValue * PlayerData.Instance.multiplier);
 			Type1Challenge _type1 = type1Challenges [PlayerData.Instance.currentType1Challenge];
 
-			// The challenge value is tested against a fixed bitmask; only challenges sharing a bit
-			// with it take the altitude branch below.
-			if ((1795 & (int)_type1.challenge) != 0) {
+			// Only challenges sharing a bit with Meters_Challenge take the altitude branch below.
+			if ((_type1.challenge & Type1ChallengesEnum.Meters_Challenge) != 0) {
 				if ((_type1.challenge & Type1ChallengesEnum.OnePlay) != 0) {
 					// In the one-run variant, progress is this run's altitude, not a sum over
 					// runs.

@@ -323,15 +323,14 @@ public class EnemyEventManager : MonoBehaviour
 
     /// <summary>
     /// Spawns comboCounter coins, so the count includes the combo just added. Each lands on the
-    /// upper half of a unit circle around the enemy, with angles 0..180 degrees converted by
-    /// pi/180.
+    /// upper half of a unit circle around the enemy, at 0..180 degrees.
     /// </summary>
     private IEnumerator InstantiateCoins()
     {
         for (int i = 0; i < GameManager.Instance.comboCounter; i++)
         {
             float randomAngle = Random.Range(0, 181);
-            Vector3 randomPoint = new Vector3(Mathf.Cos(0.017453292f * randomAngle), Mathf.Sin(0.017453292f * randomAngle), 0);
+            Vector3 randomPoint = new Vector3(Mathf.Cos(Mathf.Deg2Rad * randomAngle), Mathf.Sin(Mathf.Deg2Rad * randomAngle), 0);
             Instantiate(coin, transform.position + randomPoint, Quaternion.identity);
             yield return new WaitForSeconds(0.005f);
         }

@@ -125,7 +125,7 @@ public class LevelGenerator : MonoBehaviour {
                 int rLevel = UnityEngine.Random.Range(1, blockQuantity[level] + 1);
                 // For the first difficulty a roll above 1 is lowered by one, so block 1 is twice
                 // as likely and the highest number is never chosen.
-                if((int)level == 0 && rLevel != 1)
+                if(level == BlockDiff.VeryEasy && rLevel != 1)
                 {
                     rLevel -= 1;
                 }

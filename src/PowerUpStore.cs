@@ -344,14 +344,13 @@ public class PowerUpStore : MonoBehaviour {
     }
 
     /// <summary>
-    /// Thresholds match the Awake prices by button index: 0 Magnet 850, 1 Boost 350, 2 Shield 500,
-    /// 3 ExtraLife 1250. This is the same order ClickPowerUp uses.
+    /// Buttons are in the order ClickPowerUp uses: 0 Magnet, 1 Boost, 2 Shield, 3 ExtraLife.
     /// </summary>
     void CheckPrices() 
     {
-        buttons[0].interactable = PlayerData.Instance.coins >= 850;
-        buttons[1].interactable = PlayerData.Instance.coins >= 350;
-        buttons[2].interactable = PlayerData.Instance.coins >= 500;
-        buttons[3].interactable = PlayerData.Instance.coins >= 1250;
+        buttons[0].interactable = PlayerData.Instance.coins >= activeItemsPrices[ActiveType.Magnet];
+        buttons[1].interactable = PlayerData.Instance.coins >= activeItemsPrices[ActiveType.Boost];
+        buttons[2].interactable = PlayerData.Instance.coins >= passiveSkillsPrices[PassiveSkills.Shield];
+        buttons[3].interactable = PlayerData.Instance.coins >= passiveSkillsPrices[PassiveSkills.ExtraLife];
     }
 }
