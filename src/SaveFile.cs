@@ -35,10 +35,10 @@ public class SaveFile
     public int tickets = 0;
     
     //Challenges
-    public int currentType1Challenge = 0;
     /// <summary>
     /// Each challenge type stores its current challenge index and progress.
     /// </summary>
+    public int currentType1Challenge = 0;
     public int currentType1ChallengeProgress = 0;
     public int currentType2Challenge = 0;
     public int currentType2ChallengeProgress = 0;
@@ -46,10 +46,10 @@ public class SaveFile
     public int currentType3ChallengeProgress = 0;
     
     //Boost
-    public int boostQuantity = 0;
     /// <summary>
     /// Stock of each power-up the player owns.
     /// </summary>
+    public int boostQuantity = 0;
     public int magnetQuantity = 0;
     public int shieldQuantity = 0;
     public int extraLifeQuantity = 0;

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Level streaming (job 3), hazards (job 10) and the level editor (job 17).
+/// Level streaming, hazards and the level editor.
 /// </summary>
 public class LevelTests : GameTest
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Slingshot (job 2), camera and backdrop (job 4), enemy paths (job 8) and closing walls (job 10).
+/// Slingshot, camera and backdrop, enemy paths and closing walls.
 /// </summary>
 public class MovementTests : GameTest
 {

@@ -12,10 +12,10 @@ namespace GooglePlayGames
         public const string VersionKeyJarResolverDLL = "00935";
 
         // 0.9.36
-        public const int VersionInt = 2358;
         /// <summary>
         /// VersionInt reads the digits as hex: 0x936 = 9*256 + 3*16 + 6 = 2358.
         /// </summary>
+        public const int VersionInt = 2358;
         public const string VersionString = "0.9.36";
 
         /// <summary>
