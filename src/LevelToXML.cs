@@ -231,18 +231,18 @@ public class LevelToXML : MonoBehaviour
         container.tag = "LevelContainer";
 
 
-        XmlDocument documentV = new XmlDocument();
+        XmlDocument document = new XmlDocument();
         // With no resolver, external entities and DTDs referenced by the file are not fetched.
-        documentV.XmlResolver = null;
-        TextAsset textFilesV = (TextAsset) Resources.Load(blockDifficulty.ToString()+"/"+blockName);
+        document.XmlResolver = null;
+        TextAsset textFile = (TextAsset) Resources.Load(blockDifficulty.ToString()+"/"+blockName);
         // Resources.Load returns null when no asset matches the path, and reading .text from it
         // then throws.
-        documentV.LoadXml(textFilesV.text);
+        document.LoadXml(textFile.text);
 
         
-        if (documentV.DocumentElement != null)
+        if (document.DocumentElement != null)
         {
-            ReadXMLNodes(documentV.DocumentElement.ChildNodes);
+            ReadXMLNodes(document.DocumentElement.ChildNodes);
         }
         else
         {
@@ -250,7 +250,7 @@ public class LevelToXML : MonoBehaviour
         }
 
         //open header to check block height
-        string height = documentV.DocumentElement.Attributes[0].Value;
+        string height = document.DocumentElement.Attributes[0].Value;
         
         // Background tiles start at y 5 and rise by 12.9 each. For a height of 3 they sit at 5,
         // 17.9 and 30.8, and floorLevel ends at 43.7.
